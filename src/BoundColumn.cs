@@ -76,9 +76,8 @@ namespace ReflectionIT.Web.UI.WebControls
         {
             // Width and CssClass apply to the td, not the inner div.
             if (!Width.IsEmpty) writer.AddAttribute("width", Width.ToString());  
-            // A null CssClass is not equal to string.Empty, so an unset class still adds a class
-            // attribute.
-            if( CssClass != string.Empty ) writer.AddAttribute("class", CssClass);  
+            // An unset (null) or empty CssClass adds no class attribute.
+            if( !string.IsNullOrEmpty(CssClass) ) writer.AddAttribute("class", CssClass);  
 
             writer.RenderBeginTag("td");
 

@@ -80,6 +80,7 @@ namespace ReflectionIT.Web.UI.WebControls.Tests
             Assert.Contains("<table datasrc=\"#xmlg\" id=\"g\" CellPadding=\"-1\" CellSpacing=\"0\"", html);
             Assert.Contains("<th width=\"50px\">", html);
             Assert.Contains("<td width=\"50px\" class=\"c\"><div dataFld=\"Name\">", html);
+            Assert.Contains("<td><div dataFld=\"City\">", html);
             Assert.True(html.IndexOf("dataFld=\"Name\"") < html.IndexOf("dataFld=\"City\""));
         }
 
