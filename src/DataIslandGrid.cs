@@ -232,7 +232,7 @@ namespace ReflectionIT.Web.UI.WebControls
 					// Non-short-circuit & is harmless here since both operands are plain
 					// properties.
 					if (AllowSorting & column.Sortable) WriteSort(writer, column.DataField, column.HeaderText);
-                    else writer.Write(column.HeaderText);
+                    else writer.Write(HttpUtility.HtmlEncode(column.HeaderText));
 					writer.RenderEndTag();
 				}
 				writer.RenderEndTag();

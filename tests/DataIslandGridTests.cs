@@ -87,13 +87,15 @@ namespace ReflectionIT.Web.UI.WebControls.Tests
         [Fact]
         public void SortsThroughXslIslandAndHeaderLinks()
         {
-            string html = Render(Grid(People()));
+            DataIslandGrid grid = Grid(People());
+            grid.Columns[1].HeaderText = "City & <Zip>";
+            string html = Render(grid);
 
             Assert.Contains("<xml id=\"xslg\">", html);
             Assert.Contains("<xsl:for-each order-by=\"?\" select=\"Person\"", html);
             Assert.Contains("<Person><Name><xsl:value-of select=\"Name\"/></Name><City><xsl:value-of select=\"City\"/></City></Person>", html);
             Assert.Contains("<a href=\"javascript:sortColumn(xmlg.XMLDocument, xslg.XMLDocument, ", html);
-            Assert.Contains("<th>City</th>", html);
+            Assert.Contains("<th>City &amp; &lt;Zip&gt;</th>", html);
         }
 
         [Fact]
